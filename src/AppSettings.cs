@@ -9,7 +9,7 @@ namespace Cobra.FileStore.Archiver
 
 	    	private static string mAppDataFolder = string.Empty;
 	    	private string mFileName = string.Empty;	/* Az XML fájlnév */
-	    	private string mSectionParameres = "Parameters";	/* Az XML node név */
+	    	private string mSectionParameters = "Parameters";	/* Az XML node név */
 	    
         #endregion
 
@@ -84,7 +84,7 @@ namespace Cobra.FileStore.Archiver
                 doc.Load(this.mFileName);
                 System.Xml.XmlNode docEl = doc.DocumentElement;
                 System.Xml.XmlNode node = null;
-                System.Xml.XmlNodeList xmlList = docEl.SelectNodes(this.mSectionParameres);
+                System.Xml.XmlNodeList xmlList = docEl.SelectNodes(this.mSectionParameters);
                 if (xmlList.Count == 1)
                 {
                     node = xmlList.Item(0);
@@ -199,7 +199,7 @@ namespace Cobra.FileStore.Archiver
         {
             // The element names written here must match the ones Load selects, and the single
             // Parameters element under the root is what Load requires.
-            writer.WriteStartElement(this.mSectionParameres);
+            writer.WriteStartElement(this.mSectionParameters);
             writer.WriteElementString("InitialCatalog", this.InitialCatalog);
             writer.WriteElementString("ServerName", this.ServerName);
             if (!TrustedConnection)
